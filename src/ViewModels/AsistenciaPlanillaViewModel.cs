@@ -1,0 +1,7 @@
+namespace SistemaGestionAcademias.ViewModels
+{
+    public class AsistenciaPlanillaViewModel
+    {
+        public int ActividadId { get; set; }
+    }
+}
