@@ -59,7 +59,7 @@ namespace SistemaGestionAcademias.Controllers
                     TempData["MensajeExito"] = "¡Configuración y Roles actualizados exitosamente!";
                     return RedirectToAction(nameof(Index));
             }
-            return View(modelo);
+            return View(nameof(Index), modelo);
         }
 
     }

@@ -11,7 +11,9 @@ namespace SistemaGestionAcademias.Tests
     public class App : WebApplicationFactory<Program>
     {
         protected override void ConfigureWebHost(IWebHostBuilder builder) =>
-            builder.UseSetting("ConnectionStrings:DefaultConnection", "Data Source=" + Path.GetTempFileName());
+            builder.UseSetting("ConnectionStrings:DefaultConnection", "Data Source=" + Path.GetTempFileName())
+                // Como al arrancar en src/: el logo se guarda y se sirve bajo wwwroot de la carpeta de trabajo
+                .UseWebRoot(Directory.CreateDirectory("wwwroot").FullName);
 
         public T Db<T>(Func<ApplicationDbContext, T> accion)
         {
