@@ -15,6 +15,7 @@ namespace SistemaGestionAcademias.Data
         public DbSet<Pago> Pagos => Set<Pago>();
         public DbSet<CajaDiaria> CajasDiarias => Set<CajaDiaria>();
         public DbSet<Actividad> Actividades => Set<Actividad>();
+        public DbSet<Asistencia> Asistencias => Set<Asistencia>();
 
         protected override void OnModelCreating(ModelBuilder builder)
         {

@@ -1,7 +1,10 @@
+using SistemaGestionAcademias.Models;
+
 namespace SistemaGestionAcademias.ViewModels
 {
     public class AsistenciaPlanillaViewModel
     {
         public int ActividadId { get; set; }
+        public List<Asistencia> Filas { get; set; } = new();
     }
 }
