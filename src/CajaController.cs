@@ -77,7 +77,7 @@ namespace SistemaGestionAcademias.Controllers
 
             // Necesitamos saber qué caja está asociada a esta apertura para guardar el gasto
             var caja = await _context.CajasDiarias.FindAsync(cajaAbiertaId);
-            if (caja == null) return RedirectToAction(nameof(Index));
+            if (caja == null || caja.EstaCerrada) return RedirectToAction(nameof(Index));
 
             // Crear el Egreso
             var gasto = new Pago
@@ -131,6 +131,7 @@ namespace SistemaGestionAcademias.Controllers
             var cajaDb = await _context.CajasDiarias.FindAsync(id);
 
             if (cajaDb == null) return NotFound();
+            if (cajaDb.EstaCerrada) return RedirectToAction(nameof(Index));
 
             // 2. Asignamos los valores que llegaron del formulario
             cajaDb.MontoFinalReal = MontoFinalReal;

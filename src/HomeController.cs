@@ -56,7 +56,7 @@ namespace SistemaGestionAcademias.Controllers
             var hace2Meses = hoy.AddMonths(-2);
 
             var actividades = await _context.Actividades
-                .Where(a => a.FechaInicio >= hace2Meses && a.FechaInicio <= hoy.AddDays(21)) 
+                .Where(a => (a.FechaInicio >= hace2Meses || a.DiasDeLaSemana == "Semanal") && a.FechaInicio <= hoy.AddDays(21)) 
                 .Include(a => a.Personas)
                 .ToListAsync();
 

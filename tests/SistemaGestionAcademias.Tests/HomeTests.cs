@@ -46,7 +46,7 @@ namespace SistemaGestionAcademias.Tests
             {
                 var persona = new Persona { Nombre = "Ana", Sigla = "AP", Tipo = "Clase" };
                 db.Add(new Actividad { FechaInicio = hoy.AddDays(3), HorarioInicio = new(18, 0, 0), DiasDeLaSemana = "Unico", Estado = "Activa", Personas = persona });
-                return db.Add(new Actividad { FechaInicio = hoy.AddDays(-7), HorarioInicio = new(20, 0, 0), DiasDeLaSemana = "Semanal", DiaSemana = hoy.AddDays(2).DayOfWeek, Estado = "Activa", Personas = persona });
+                return db.Add(new Actividad { FechaInicio = hoy.AddMonths(-3), HorarioInicio = new(20, 0, 0), DiasDeLaSemana = "Semanal", DiaSemana = hoy.AddDays(2).DayOfWeek, Estado = "Activa", Personas = persona });
             });
 
             var json = await (await app.Entrar()).GetStringAsync("/Home/ObtenerEventosCalendario");
