@@ -25,14 +25,14 @@ namespace SistemaGestionAcademias.Controllers
         }
 
         [HttpGet]
-        public async Task<IActionResult> Tomar(int sesionId)
+        public async Task<IActionResult> Tomar(int actividadId)
         {
-            if (!await _context.Actividades.AnyAsync(a => a.Id == sesionId)) return NotFound();
+            if (!await _context.Actividades.AnyAsync(a => a.Id == actividadId)) return NotFound();
 
             // Una fila sin marcar por cada persona
             return View(new AsistenciaPlanillaViewModel
             {
-                ActividadId = sesionId,
+                ActividadId = actividadId,
                 Filas = await _context.Personas.OrderBy(p => p.Nombre)
                     .Select(p => new Asistencia { PersonaId = p.Id, Persona = p })
                     .ToListAsync()

@@ -92,7 +92,7 @@ namespace SistemaGestionAcademias.Controllers
                         start = fechaAMostrar.Value.ToString("yyyy-MM-dd") + "T" + act.HorarioInicio.ToString(),
                         end = fechaAMostrar.Value.ToString("yyyy-MM-dd") + "T" + act.HorarioFin.ToString(),
                         color = color,
-                        url = Url.Action("Tomar", "Asistencia", new { sesionId = act.Id })
+                        url = Url.Action("Tomar", "Asistencia", new { actividadId = act.Id })
                     });
                 }
             }

@@ -29,7 +29,7 @@ namespace SistemaGestionAcademias.Tests
             var html = await lista.Content.ReadAsStringAsync();
             Assert.Contains("<td>Ana</td><td>Presente</td>", html);
             Assert.Contains("<td>Beto</td><td>Ausente</td>", html);
-            Assert.Equal(HttpStatusCode.NotFound, (await cliente.GetAsync("/Asistencia/Tomar?sesionId=99")).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await cliente.GetAsync("/Asistencia/Tomar?actividadId=99")).StatusCode);
         }
     }
 }
