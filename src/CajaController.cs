@@ -88,7 +88,7 @@ namespace SistemaGestionAcademias.Controllers
                 MetodoPago = "Efectivo",
                 FechaPago = DateTime.Now,
                 UsuarioCobroId = User.FindFirstValue(ClaimTypes.NameIdentifier),
-                PersonaPajaId = null // Gasto general sin persona asociada
+                PersonaId = null // Gasto general sin persona asociada
             };
 
             _context.Pagos.Add(gasto);
@@ -103,16 +103,16 @@ namespace SistemaGestionAcademias.Controllers
         {
             // 1. Buscamos la caja
             var caja = await _context.CajasDiarias
-                .Include(c => c.SesionCaja)
+                .Include(c => c.Pagos)
                 .FirstOrDefaultAsync(c => c.Id == id);
 
             if (caja == null) return NotFound();
 
             // 2. Solo pagos EN EFECTIVO 
-            decimal totalCobrado = caja.SesionCaja.Where(s => s.MetodoPago == "Efectivo" && s.Monto > 0).Sum(s => (decimal?)s.Monto) ?? 0;
+            decimal totalCobrado = caja.Pagos.Where(s => s.MetodoPago == "Efectivo" && s.Monto > 0).Sum(s => (decimal?)s.Monto) ?? 0;
             
             // 3. Calcular cuánto se ha gastado en esta caja
-            decimal totalGastado = caja.SesionCaja.Where(s => s.MetodoPago == "Efectivo" && s.Monto < 0).Sum(s => (decimal?)-s.Monto) ?? 0;
+            decimal totalGastado = caja.Pagos.Where(s => s.MetodoPago == "Efectivo" && s.Monto < 0).Sum(s => (decimal?)-s.Monto) ?? 0;
 
             // El sistema calcula cuánto debería haber en la caja
             decimal totalSistema = caja.MontoInicialCaja + totalCobrado - totalGastado;

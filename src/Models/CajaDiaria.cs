@@ -16,6 +16,6 @@ namespace SistemaGestionAcademias.Models
         public IdentityUser? UsuarioApertura { get; set; }
         public string? UsuarioCierreId { get; set; }
         [ForeignKey(nameof(Pago.CajaDiariaId))]
-        public List<Pago> SesionCaja { get; set; } = new();
+        public List<Pago> Pagos { get; set; } = new();
     }
 }

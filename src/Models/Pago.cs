@@ -10,6 +10,6 @@ namespace SistemaGestionAcademias.Models
         public string MetodoPago { get; set; } = "";
         public DateTime FechaPago { get; set; }
         public string? UsuarioCobroId { get; set; }
-        public int? PersonaPajaId { get; set; }
+        public int? PersonaId { get; set; }
     }
 }

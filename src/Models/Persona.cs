@@ -8,7 +8,7 @@ namespace SistemaGestionAcademias.Models
         public string Nombre { get; set; } = "";
         public string Sigla { get; set; } = "";
         public string Tipo { get; set; } = "";
-        [ForeignKey(nameof(Pago.PersonaPajaId))]
+        [ForeignKey(nameof(Pago.PersonaId))]
         public List<Pago> Pagos { get; set; } = new();
     }
 }
