@@ -56,7 +56,7 @@ namespace SistemaGestionAcademias.Controllers
             var hace2Meses = hoy.AddMonths(-2);
 
             var actividades = await _context.Actividades
-                .Where(a => (a.FechaInicio >= hace2Meses || a.DiasDeLaSemana == "Semanal") && a.FechaInicio <= hoy.AddDays(21)) 
+                .Where(a => (a.FechaInicio >= hace2Meses || a.Frecuencia == "Semanal") && a.FechaInicio <= hoy.AddDays(21)) 
                 .Include(a => a.Personas)
                 .ToListAsync();
 
@@ -69,7 +69,7 @@ namespace SistemaGestionAcademias.Controllers
                 string color = "";
 
                 // Buscamos la próxima sesión válida
-                if (act.DiasDeLaSemana == "Semanal" && act.DiaSemana.HasValue)
+                if (act.Frecuencia == "Semanal" && act.DiaSemana.HasValue)
                 {
                     int targetDay = (int)act.DiaSemana.Value;
                     for (int i = 0; i < 21; i++) {
@@ -77,7 +77,7 @@ namespace SistemaGestionAcademias.Controllers
                         if ((int)d.DayOfWeek == targetDay) { fechaAMostrar = d; break; }
                     }
                 }
-                else if (act.DiasDeLaSemana == "Unico")
+                else if (act.Frecuencia == "Unico")
                 {
                     if (!act.AsistenciasCerradas) fechaAMostrar = act.FechaInicio;
                 }

@@ -6,7 +6,7 @@ namespace SistemaGestionAcademias.Models
         public DateTime FechaInicio { get; set; }
         public TimeSpan HorarioInicio { get; set; }
         public TimeSpan HorarioFin { get; set; }
-        public string DiasDeLaSemana { get; set; } = "";
+        public string Frecuencia { get; set; } = "";
         public DayOfWeek? DiaSemana { get; set; }
         public string Estado { get; set; } = "";
         public bool AsistenciasCerradas { get; set; }

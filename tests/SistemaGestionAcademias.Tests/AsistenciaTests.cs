@@ -11,7 +11,7 @@ namespace SistemaGestionAcademias.Tests
         {
             using var app = new App();
             // Base nueva: la actividad 1, Ana 1 y Beto 2
-            app.Db(db => db.Add(new Actividad { FechaInicio = DateTime.Today, DiasDeLaSemana = "Unico", Estado = "Activa", Personas = new Persona { Nombre = "Ana", Sigla = "AP", Tipo = "Clase" } }));
+            app.Db(db => db.Add(new Actividad { FechaInicio = DateTime.Today, Frecuencia = "Unico", Estado = "Activa", Personas = new Persona { Nombre = "Ana", Sigla = "AP", Tipo = "Clase" } }));
             app.Db(db => db.Add(new Persona { Nombre = "Beto", Sigla = "BB", Tipo = "Clase" }));
             var cliente = await app.Entrar();
             var url = Regex.Match(await cliente.GetStringAsync("/Home/ObtenerEventosCalendario"), "\"url\":\"([^\"]+)").Groups[1].Value;

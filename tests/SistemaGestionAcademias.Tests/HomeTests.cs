@@ -26,8 +26,8 @@ namespace SistemaGestionAcademias.Tests
                 var alDia = new Persona { Nombre = "Al día", Sigla = "SUS", Tipo = "Clase" };
                 alDia.Pagos.Add(new Pago { ConceptoPagoId = 1, Monto = 50, FechaPago = hoy.AddMonths(-2) });
                 alDia.Pagos.Add(new Pago { ConceptoPagoId = 1, Monto = 50, FechaPago = hoy });
-                db.Add(new Actividad { FechaInicio = hoy, Estado = "Activa", DiasDeLaSemana = "Unico", Personas = moroso });
-                return db.Add(new Actividad { FechaInicio = hoy, Estado = "Suspendida", DiasDeLaSemana = "Unico", Personas = alDia });
+                db.Add(new Actividad { FechaInicio = hoy, Estado = "Activa", Frecuencia = "Unico", Personas = moroso });
+                return db.Add(new Actividad { FechaInicio = hoy, Estado = "Suspendida", Frecuencia = "Unico", Personas = alDia });
             });
 
             var html = await (await app.Entrar()).GetStringAsync("/");
@@ -45,8 +45,8 @@ namespace SistemaGestionAcademias.Tests
             app.Db(db =>
             {
                 var persona = new Persona { Nombre = "Ana", Sigla = "AP", Tipo = "Clase" };
-                db.Add(new Actividad { FechaInicio = hoy.AddDays(3), HorarioInicio = new(18, 0, 0), DiasDeLaSemana = "Unico", Estado = "Activa", Personas = persona });
-                return db.Add(new Actividad { FechaInicio = hoy.AddMonths(-3), HorarioInicio = new(20, 0, 0), DiasDeLaSemana = "Semanal", DiaSemana = hoy.AddDays(2).DayOfWeek, Estado = "Activa", Personas = persona });
+                db.Add(new Actividad { FechaInicio = hoy.AddDays(3), HorarioInicio = new(18, 0, 0), Frecuencia = "Unico", Estado = "Activa", Personas = persona });
+                return db.Add(new Actividad { FechaInicio = hoy.AddMonths(-3), HorarioInicio = new(20, 0, 0), Frecuencia = "Semanal", DiaSemana = hoy.AddDays(2).DayOfWeek, Estado = "Activa", Personas = persona });
             });
 
             var json = await (await app.Entrar()).GetStringAsync("/Home/ObtenerEventosCalendario");
