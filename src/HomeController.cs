@@ -17,7 +17,7 @@ namespace SistemaGestionAcademias.Controllers
                 FechaHoy = DateTime.Now.ToString("D"),
                 
                 // 1. Cumpleaños Hoy (Lógica de Mes y Día)
-                HaySociosEnConstruccion = false, // No hay fecha de nacimiento en Personas
+                HayCumpleanosHoy = false, // No hay fecha de nacimiento en Personas
 
                 // 2. Cajas Cerradas (Auditoría pendiente)
                 CajasCerradasSinRevisar = await _context.CajasDiarias
