@@ -109,10 +109,10 @@ namespace SistemaGestionAcademias.Controllers
             if (caja == null) return NotFound();
 
             // 2. Solo pagos EN EFECTIVO 
-            decimal totalCobrado = caja.Pagos.Where(s => s.MetodoPago == "Efectivo" && s.Monto > 0).Sum(s => (decimal?)s.Monto) ?? 0;
+            decimal totalCobrado = caja.Pagos.Where(s => s.MetodoPago == "Efectivo" && s.Monto > 0).Sum(s => s.Monto);
             
             // 3. Calcular cuánto se ha gastado en esta caja
-            decimal totalGastado = caja.Pagos.Where(s => s.MetodoPago == "Efectivo" && s.Monto < 0).Sum(s => (decimal?)-s.Monto) ?? 0;
+            decimal totalGastado = caja.Pagos.Where(s => s.MetodoPago == "Efectivo" && s.Monto < 0).Sum(s => -s.Monto);
 
             // El sistema calcula cuánto debería haber en la caja
             decimal totalSistema = caja.MontoInicialCaja + totalCobrado - totalGastado;

@@ -65,16 +65,14 @@ namespace SistemaGestionAcademias.Controllers
             foreach (var act in actividades)
             {
                 DateTime? fechaAMostrar = null;
-                string titulo = "";
-                string color = "";
 
                 // Buscamos la próxima sesión válida
                 if (act.Frecuencia == "Semanal" && act.DiaSemana.HasValue)
                 {
-                    int targetDay = (int)act.DiaSemana.Value;
+                    var targetDay = act.DiaSemana.Value;
                     for (int i = 0; i < 21; i++) {
                         var d = hoy.AddDays(i);
-                        if ((int)d.DayOfWeek == targetDay) { fechaAMostrar = d; break; }
+                        if (d.DayOfWeek == targetDay) { fechaAMostrar = d; break; }
                     }
                 }
                 else if (act.Frecuencia == "Unico")
@@ -84,14 +82,11 @@ namespace SistemaGestionAcademias.Controllers
 
                 if (fechaAMostrar.HasValue && !act.AsistenciasCerradas)
                 {
-                    titulo = $"{act.HorarioInicio:hh\\:mm} - {act.Personas.Sigla}";
-                    color = (act.Personas.Tipo == "Torneo") ? "#d63384" : "#198754"; 
-
                     eventos.Add(new {
-                        title = titulo,
+                        title = $"{act.HorarioInicio:hh\\:mm} - {act.Personas.Sigla}",
                         start = fechaAMostrar.Value.ToString("yyyy-MM-dd") + "T" + act.HorarioInicio.ToString(),
                         end = fechaAMostrar.Value.ToString("yyyy-MM-dd") + "T" + act.HorarioFin.ToString(),
-                        color = color,
+                        color = (act.Personas.Tipo == "Torneo") ? "#d63384" : "#198754",
                         url = Url.Action("Tomar", "Asistencia", new { actividadId = act.Id })
                     });
                 }
